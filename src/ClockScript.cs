@@ -1,0 +1,104 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using UnityEngine.SceneManagement;
+
+public class ClockScript : MonoBehaviour
+{
+    /// <summary>
+    /// Real seconds per in-game minute. WaitForSeconds follows Time.timeScale, so at 10 with a time
+    /// scale of 9 an in-game hour passes in about 67 seconds.
+    /// </summary>
+    public int realtimeSecondsToIngameMinutes = 10;
+
+    public int currentHour = 6;
+    public int currentMinute;
+
+    public bool PM;
+
+    public TextMeshProUGUI Time;
+    public TextMeshProUGUI AMorPM;
+
+    public AudioSource SchoolBell;
+    public bool beforeClass;
+    public bool Schoolbell;
+    public bool classTime;
+
+    void Start()
+    {
+        StartCoroutine(clockTick());
+    }
+
+    private void Update()
+    {
+        // Bells ring at 7:00 and 8:29 AM; the flag is read here, one frame after the checks below
+        // raise it.
+        if (Schoolbell == true)
+        {
+            Schoolbell = false;
+            SchoolBell.Play();
+        }
+
+        if (PM == false && currentHour == 7 && currentMinute == 0)
+        {
+            Schoolbell = true;
+        }
+       
+        if(PM == false && currentHour == 8 && currentMinute == 29)
+        {
+            Schoolbell = true;
+        }
+
+        if (PM == false && currentHour == 7)
+        {
+            beforeClass = true;
+            classTime = false;
+        }
+
+        if (PM == false && currentHour == 8)
+        {
+            beforeClass = false;
+            classTime = true;
+        } 
+
+    }
+
+    IEnumerator clockTick()
+    {
+        while (true)
+        {
+            yield return new WaitForSeconds(realtimeSecondsToIngameMinutes);
+            currentMinute++;
+
+            if (currentMinute == 60)
+            {
+                currentMinute = 0;
+                currentHour++;
+            }
+
+            if (currentHour == 13 && PM == false)
+            {
+                PM = true;
+            }
+            
+            if (currentHour > 13)
+            {
+                currentHour = 1;
+            }
+
+            if(PM == true)
+            {
+                AMorPM.text = "PM";
+            }
+
+            else
+            {
+                AMorPM.text = "AM";
+            }
+
+            // Pads single-digit minutes: hour 7, minute 5 shows 7:05.
+            Time.text = currentHour + (currentMinute < 10 ? ":0" : ":") + currentMinute;
+        }
+    }
+}
