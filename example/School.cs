@@ -149,7 +149,9 @@ public static class School
         kill.KnifeSounds = Clips("knife_high", "knife_med", "knife_low");
 
         var zone = Make(name + "Zone", 5 * side, 0, 9);
-        zone.AddComponent<Collider>().isTrigger = true;
+        var trigger = zone.AddComponent<Collider>();
+        trigger.isTrigger = true;
+        trigger.radius = 1.5f;
         var detector = zone.AddComponent<PlayerDetectorScript>();
         detector.Player = Player.Controller;
         detector.Victim = kill;

@@ -12,7 +12,7 @@ public class PlayerDetectorScript : MonoBehaviour
         Victim.enabled = false;
     }
 
-    public void OnColliderEnter(Collider collid)
+    public void OnTriggerEnter(Collider collid)
     {
         if (collid == Player)
         {
@@ -26,7 +26,7 @@ public class PlayerDetectorScript : MonoBehaviour
         }
     }
 
-    public void OnColliderExit(Collider col)
+    public void OnTriggerExit(Collider col)
     {
         if (col == Player)
         {

@@ -160,6 +160,25 @@ public class SchoolTests
         Assert.Equal(weapon._weaponPos.position, weapon.the_weapon.transform.position);
     }
 
+    [Fact]
+    public void VictimZoneArmsTheKillScriptForThePlayerAloneWhileInside()
+    {
+        var kill = School.Chan.GetComponent<KillScript>();
+        var locker = School.Chan.YourNPCDestinations.LockerDestination.position;
+        Run(300);
+        School.Player.transform.position = locker + new Vector3(0, 0, -3);
+        Run(90, "w");
+        Assert.True(kill.enabled);
+        Run(180, "s");
+        Assert.False(kill.enabled);
+        School.Player.transform.position = locker;
+        Run(1);
+        Assert.True(kill.enabled);
+        new GameObject("Ball").AddComponent<Collider>().transform.position = locker;
+        Run(1);
+        Assert.False(kill.enabled);
+    }
+
     // Each sanity band with each Gender: 100/80 high, 60/40 medium, 20/0 low.
     [Theory]
     [InlineData(100, 0, 2f, 80)]

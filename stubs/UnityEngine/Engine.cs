@@ -124,10 +124,11 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static string SceneToLoad;
         static readonly Dictionary<IEnumerator, double> waiting = new Dictionary<IEnumerator, double>();
+        static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
         static double now;
 
-        // One frame: Start for the newly enabled, Update, then the coroutines
-        // whose wait is over, and a scene load asked for during the frame.
+        // One frame: Start for the newly enabled, trigger messages, Update, then the coroutines whose
+        // wait is over, and a scene load asked for during the frame.
         public static void Step()
         {
             now += Time.deltaTime;
@@ -140,6 +141,7 @@ namespace UnityEngine
                     Send(behaviour, "Start");
                 }
             }
+            Triggers();
             foreach (var behaviour in behaviours)
             {
                 if (Live(behaviour) && behaviour.started)
@@ -165,6 +167,7 @@ namespace UnityEngine
         {
             Objects.Clear();
             waiting.Clear();
+            overlaps.Clear();
         }
 
         internal static void Resume(IEnumerator routine)
@@ -184,6 +187,34 @@ namespace UnityEngine
         {
             var method = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             method?.Invoke(behaviour, args);
+        }
+
+        // Colliders are spheres: an enabled non-trigger collider overlapping an enabled trigger
+        // sends OnTriggerEnter to the trigger's behaviours, and OnTriggerExit when that stops.
+        static void Triggers()
+        {
+            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+            var current = new HashSet<(Collider, Collider)>(
+                from trigger in colliders where trigger.isTrigger
+                from other in colliders where !other.isTrigger && Vector3.Distance(trigger.transform.position, other.transform.position) < trigger.radius + other.radius
+                select (trigger, other));
+            foreach (var (trigger, other) in current.Except(overlaps).ToList())
+            {
+                SendAll(trigger, "OnTriggerEnter", other);
+            }
+            foreach (var (trigger, other) in overlaps.Except(current).ToList())
+            {
+                SendAll(trigger, "OnTriggerExit", other);
+            }
+            overlaps = current;
+        }
+
+        static void SendAll(Collider trigger, string message, Collider other)
+        {
+            foreach (var behaviour in trigger.gameObject.Components.OfType<MonoBehaviour>().ToList())
+            {
+                Send(behaviour, message, other);
+            }
         }
     }
 }

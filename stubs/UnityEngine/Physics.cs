@@ -13,6 +13,8 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+        // The stand-in's colliders are spheres of this radius around their object.
+        public float radius = 0.5f;
     }
 
     public class CharacterController : Collider
