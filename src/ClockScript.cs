@@ -77,12 +77,12 @@ public class ClockScript : MonoBehaviour
                 currentHour++;
             }
 
-            if (currentHour == 13 && PM == false)
+            if (currentHour == 12 && PM == false)
             {
                 PM = true;
             }
             
-            if (currentHour > 13)
+            if (currentHour > 12)
             {
                 currentHour = 1;
             }

@@ -127,6 +127,18 @@ public class SchoolTests
     }
 
     [Fact]
+    public void ClockShowsNoonAsTwelvePmAndTheHourAfterAsOnePm()
+    {
+        Time.timeScale = 9;
+        School.Clock.currentHour = 11;
+        School.Clock.currentMinute = 59;
+        Run(68);
+        Assert.StartsWith("12:00 PM", School.Status());
+        Run(4020);
+        Assert.StartsWith("1:00 PM", School.Status());
+    }
+
+    [Fact]
     public void StudentsGoToTheirLockersAndAtTenPastSevenToFreeTime()
     {
         Run(1);
