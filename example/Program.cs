@@ -5,10 +5,11 @@ using System;
 
 School.Start();
 string line;
+int frames = 1;
 while ((line = Console.ReadLine()) != null)
 {
     var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-    bool counted = words.Length > 0 && int.TryParse(words[0], out _);
-    School.Run(counted ? int.Parse(words[0]) : 1, counted ? words[1..] : words);
+    bool counted = words.Length > 0 && int.TryParse(words[0], out frames);
+    School.Run(counted ? frames : 1, counted ? words[1..] : words);
     Console.WriteLine(School.Status());
 }
