@@ -144,7 +144,7 @@ public static class School
         kill.Camera = PlayerCamera;
         kill.PlayerA = Player.MyAnimation;
         kill.StudentA = animation;
-        kill.KillSpot = new[] { Spot(player, 0, 0.6f), Spot(player, 0.6f, 0), Spot(player, -0.6f, 0) };
+        kill.KillSpot = new[] { Spot(player, 0, 0.4f), Spot(player, 0.4f, 0), Spot(player, -0.4f, 0) };
         kill.source = Source(name + "Knife", 1, null);
         kill.KnifeSounds = Clips("knife_high", "knife_med", "knife_low");
 

@@ -25,6 +25,9 @@ public class ClockScript : MonoBehaviour
     public bool Schoolbell;
     public bool classTime;
 
+    // The minute whose bell has rung, so that a bell rings once and not on every frame of it.
+    int lastBellMinute = -1;
+
     void Start()
     {
         StartCoroutine(clockTick());
@@ -37,15 +40,16 @@ public class ClockScript : MonoBehaviour
         if (Schoolbell == true)
         {
             Schoolbell = false;
+            lastBellMinute = currentMinute;
             SchoolBell.Play();
         }
 
-        if (PM == false && currentHour == 7 && currentMinute == 0)
+        if (PM == false && currentHour == 7 && currentMinute == 0 && lastBellMinute != currentMinute)
         {
             Schoolbell = true;
         }
        
-        if(PM == false && currentHour == 8 && currentMinute == 29)
+        if(PM == false && currentHour == 8 && currentMinute == 29 && lastBellMinute != currentMinute)
         {
             Schoolbell = true;
         }
@@ -77,9 +81,10 @@ public class ClockScript : MonoBehaviour
                 currentHour++;
             }
 
-            if (currentHour == 12 && PM == false)
+            // Noon turns AM to PM and midnight PM to AM.
+            if (currentHour == 12 && currentMinute == 0)
             {
-                PM = true;
+                PM = !PM;
             }
             
             if (currentHour > 12)

@@ -34,7 +34,7 @@ public class KillScript : MonoBehaviour
 
     public void Update()
     {
-        if (CF2Input.GetKeyDown(KeyCode.F) && Vector3.Distance(Player.transform.position, Student.transform.position) < 0.5f)
+        if (CF2Input.GetKeyDown(KeyCode.F) && Player.CanMove && !Student.Dead && Vector3.Distance(Player.transform.position, Student.transform.position) < 0.5f)
         {
             // Random.Range with ints excludes the upper bound, so any result is a valid index;
             // Screams must not be empty.

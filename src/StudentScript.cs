@@ -48,7 +48,7 @@ public class StudentScript : MonoBehaviour
     public void Update()
     {
         // The flag makes the idle crossfade fire once rather than every frame after arrival.
-        if (!hasReachedDestination && Pathfinding.remainingDistance <= Pathfinding.stoppingDistance)
+        if (!hasReachedDestination && !Pathfinding.pathPending && Pathfinding.remainingDistance <= Pathfinding.stoppingDistance)
         {
             hasReachedDestination = true;
             Character.GetComponent<Animation>().CrossFade(IdleAnimation);
@@ -59,6 +59,7 @@ public class StudentScript : MonoBehaviour
         if (Clock.currentHour == 7 && Clock.currentMinute == 10)
         {
             Pathfinding.SetDestination(YourNPCDestinations.FreetimeDestination.position);
+            hasReachedDestination = false;
             if (Walk == true)
             {
                 Character.GetComponent<Animation>().CrossFade(WalkAnimation);

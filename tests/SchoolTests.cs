@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -113,9 +114,9 @@ public class SchoolTests
         School.Clock.currentMinute = 59;
         Run(600);
         Assert.DoesNotContain("plays bell", output.ToString());
-        Run(2);
+        Run(60);
         Assert.StartsWith("7:00 AM", School.Status());
-        Assert.Contains("plays bell", output.ToString());
+        Assert.Single(Regex.Matches(output.ToString(), "plays bell"));
         Assert.True(School.Clock.beforeClass);
         School.Clock.currentHour = 8;
         School.Clock.currentMinute = 28;
@@ -127,7 +128,7 @@ public class SchoolTests
     }
 
     [Fact]
-    public void ClockShowsNoonAsTwelvePmAndTheHourAfterAsOnePm()
+    public void ClockTurnsToPmAtNoonAndBackToAmAtMidnight()
     {
         Time.timeScale = 9;
         School.Clock.currentHour = 11;
@@ -136,6 +137,10 @@ public class SchoolTests
         Assert.StartsWith("12:00 PM", School.Status());
         Run(4020);
         Assert.StartsWith("1:00 PM", School.Status());
+        School.Clock.currentHour = 11;
+        School.Clock.currentMinute = 59;
+        Run(68);
+        Assert.StartsWith("12:00 AM", School.Status());
     }
 
     [Fact]
@@ -155,7 +160,7 @@ public class SchoolTests
         Run(1);
         Assert.Equal("f02_walk_00", Clip(School.Chan));
         Run(600);
-        Assert.Equal(School.Chan.YourNPCDestinations.FreetimeDestination.position, School.Chan.transform.position);
+        Assert.Equal((School.Chan.YourNPCDestinations.FreetimeDestination.position, "f02_idle_00"), (School.Chan.transform.position, Clip(School.Chan)));
     }
 
     [Fact]
@@ -215,7 +220,8 @@ public class SchoolTests
         Assert.Same(School.Player.PosCam, School.PlayerCamera.cameraPivot);
         Assert.Equal(kill.KillSpot[band].position, student.transform.position);
         Assert.True(student.Pathfinding.isStopped && !student.MyCollider.enabled);
-        Run((int)Math.Round(seconds * 60) - 1, "w");
+        Run(1, "w");
+        Run((int)Math.Round(seconds * 60) - 2, "w", "f");
         Assert.False(School.Player.CanMove);
         Assert.Equal(kill.KillSpot[band].position, student.transform.position);
         Run(1);
@@ -227,6 +233,9 @@ public class SchoolTests
         Run(1);
         Assert.True(student.BloodPool.BloodPool.activeSelf);
         Assert.Equal(student.transform.position, student.BloodPool.BloodPool.transform.position);
+        Run(1, "r");
+        Run(1, "f");
+        Assert.Single(Regex.Matches(output.ToString(), "scream"));
     }
 
     [Fact]

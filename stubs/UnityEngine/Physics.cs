@@ -51,6 +51,8 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public float stoppingDistance;
         public bool isStopped;
+        // Paths are straight lines, found at once, so none is pending.
+        public bool pathPending;
         Vector3? destination;
 
         public float remainingDistance => destination == null ? 0 : Vector3.Distance(transform.position, destination.Value);
