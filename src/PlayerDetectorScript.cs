@@ -12,9 +12,9 @@ public class PlayerDetectorScript : MonoBehaviour
         Victim.enabled = false;
     }
 
-    public void OnTriggerEnter(Collider collid)
+    public void OnTriggerEnter(Collider other)
     {
-        if (collid == Player)
+        if (other == Player)
         {
             Victim.enabled = true;
         }
@@ -26,9 +26,9 @@ public class PlayerDetectorScript : MonoBehaviour
         }
     }
 
-    public void OnTriggerExit(Collider col)
+    public void OnTriggerExit(Collider other)
     {
-        if (col == Player)
+        if (other == Player)
         {
             Victim.enabled = false;
         }
