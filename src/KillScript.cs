@@ -38,8 +38,8 @@ public class KillScript : MonoBehaviour
         {
             // Random.Range with ints excludes the upper bound, so any result is a valid index;
             // Screams must not be empty.
-            int RandomScreams = Random.Range(0, Student.Screams.Length);
-            Student.ScreamSource.clip = Student.Screams[RandomScreams];
+            int screamIndex = Random.Range(0, Student.Screams.Length);
+            Student.ScreamSource.clip = Student.Screams[screamIndex];
             Student.ScreamSource.Play();
 
             // Sanity bands: 100/80 high, 60/40 medium, 20/0 low, so KnifeSounds needs three clips.
